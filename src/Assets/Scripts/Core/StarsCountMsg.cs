@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class StarsCountMsg : MonoBehaviour {
+
+	void Start()
+	{
+		Show();
+	}
+
+	void Show()
+	{
+		int costOf = WorldsSceneUI.instance.countStars2UnlockUnderwater;
+		int current = PlayerData.AllPlayerStarsCount();
+
+		Text t = GetComponent<Text>();
+		t.text = Localizator.instance.GetText("Your should have at least") + " " + costOf.ToString() + " "
+			+ Localizator.instance.GetText("stars") + "! \r\n" + Localizator.instance.GetText("Your needs further") 
+			+ " " + (costOf - current).ToString() + "!";
+	}
+
+	void OnEnable()
+	{
+		Show();
+	}
+}

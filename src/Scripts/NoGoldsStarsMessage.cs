@@ -1,0 +1,27 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class NoGoldsStarsMessage : MonoBehaviour {
+	public int needsStars;
+	void Start () {
+		Show ();
+	}
+	
+	void Show(){
+	 	int cur = 0;
+		if(needsStars == 0){
+					needsStars = WorldsSceneUI.instance.countStars2UnlockUnderwater;
+					cur = PlayerData.AllPlayerStarsCount();
+			}
+		int gold = PlayerData.goldStars;
+		Text t = GetComponent<Text>();
+		t.text = Localizator.instance.GetText("Your do not have enought Gold Stars.")+" \r\n" 
+			+ Localizator.instance.GetText("You have") +" "+ gold.ToString() +", "
+			+ Localizator.instance.GetText("but need") +" " +(needsStars - cur).ToString() +".";
+	}
+
+	void OnEnable(){
+		Show();
+	}
+
+}
