@@ -114,7 +114,7 @@ public class GameController : Singleton<GameController> {
         {
             isEndShowDigit = false;
 
-            EndCounter.instance.ShowDigit(i);
+            EndGameCounter.instance.ShowDigit(i);
 
             while (!isEndShowDigit)
             {
@@ -368,7 +368,7 @@ public class GameController : Singleton<GameController> {
         this.CheckRendererTextureCompatible();
         EventManager.Subscribe(TargetPosition.eOnTarget, new EventManager.dfnObj(this.OnTarget));
         EventManager.Subscribe(TargetPosition.eOnDropTarget, new EventManager.dfnObj(this.OnDropTarget));
-        EventManager.Subscribe(EndCounter.eOnEndShow, new EventManager.dfnObj(this.OnEndShowDigit));
+        EventManager.Subscribe(EndGameCounter.eOnEndShow, new EventManager.dfnObj(this.OnEndShowDigit));
         EventManager.Subscribe(DrawLineManager.eOnStartDraw, new EventManager.dfnObj(this.OnStartDraw));
         EventManager.Subscribe(DrawLineManager.eOnstopDraw, new EventManager.dfnObj(OnStopDraw));
         lockHelpDialog = false;
@@ -385,7 +385,7 @@ public class GameController : Singleton<GameController> {
     {
         EventManager.Unsubscribe(TargetPosition.eOnTarget, new EventManager.dfnObj(this.OnTarget));
         EventManager.Unsubscribe(TargetPosition.eOnDropTarget, new EventManager.dfnObj(this.OnDropTarget));
-        EventManager.Unsubscribe(EndCounter.eOnEndShow, new EventManager.dfnObj(this.OnEndShowDigit));
+        EventManager.Unsubscribe(EndGameCounter.eOnEndShow, new EventManager.dfnObj(this.OnEndShowDigit));
         EventManager.Unsubscribe(DrawLineManager.eOnStartDraw, new EventManager.dfnObj(this.OnStartDraw));
         EventManager.Unsubscribe(DrawLineManager.eOnstopDraw, new EventManager.dfnObj(OnStopDraw));
     }

@@ -4,6 +4,7 @@ using UnityEngine.UI;
 
 
 public class EndGameCounter : Singleton<EndGameCounter> {
+	public static string eOnEndShow = "eOnEndShow";
 	Text text;
 	RectTransform rt;
 	// Use this for initialization
@@ -19,6 +20,7 @@ public class EndGameCounter : Singleton<EndGameCounter> {
 		text.enabled = true;
 		rt.DOScale (new Vector3(1f, 1f, 1f), 1f).OnComplete (() => {
 			text.enabled = false;
+			EventManager.SetEvent(eOnEndShow, i);
 		});
 	}
 }

@@ -1,5 +1,5 @@
 using UnityEngine;
-using System.Diagnostics;
+using Debug = UnityEngine.Debug;
 using System;
 using System.Collections.Generic;
 

@@ -1,0 +1,6 @@
+public enum DurectionTruck {
+	up,
+	down,
+	left,
+	right
+}

@@ -1,0 +1,7 @@
+public enum GOType {
+	line,
+	star,
+	figure,
+	truck,
+	cargo
+}

@@ -1,0 +1,4 @@
+public struct LastOpenedLevelType {
+	public int level;
+	public LevelsWorlds world;
+}

@@ -1,0 +1,5 @@
+public enum LevelAccessType {
+	close = 0,
+	open,
+	done
+}

@@ -1,0 +1,8 @@
+public enum LevelsWorlds {
+	simple = 0,
+	normal = 0,
+	ground = 0,
+	underwater,
+	space,
+	sQuest
+}
