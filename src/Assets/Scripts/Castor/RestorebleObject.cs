@@ -170,6 +170,7 @@ public class SaveGameManager {
 			if ((item.type == GOType.truck) || item.type == GOType.cargo) {
 				item.handle = FindObjectByType(item.type);
 			}
+			else if (item.type == GOType.figure) item.handle = FindObjectById(item.id);
 		}
 		
 		savedData = sb;
