@@ -6,6 +6,10 @@ public class GameLevel : ScriptableObject {
 
     StaticShape ToShape( GameObject go ) {
         StaticShape ss = new StaticShape();
+        ss.prefabPath = go.name.Replace("(Clone)", "");
+        ss.position = go.transform.position;
+        ss.rotation = go.transform.rotation;
+        ss.scale = go.transform.localScale;
 
         return ss;
     }
