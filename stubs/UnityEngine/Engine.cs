@@ -14,6 +14,7 @@ namespace UnityEngine
 	{
 		static Dictionary<string, Object> assets = new Dictionary<string, Object>();
 		internal static string pendingScene;
+		internal static bool inFrame;
 
 		[ModuleInitializer]
 		internal static void Init() => Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
@@ -24,6 +25,7 @@ namespace UnityEngine
 			GameObject.all.Clear();
 			assets.Clear();
 			pendingScene = null;
+			inFrame = false;
 			PlayerPrefs.values = null;
 			Time.time = 0;
 			Input.Reset();
@@ -48,6 +50,7 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			LoadPendingScene();
+			inFrame = true;
 			Time.time += Time.deltaTime;
 			Time.frameCount++;
 			Input.BeginFrame();
@@ -69,6 +72,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in Behaviours())
 				if (mb.isActiveAndEnabled && mb.GetComponent<Camera>() != null) mb.Call("OnPostRender");
 			Input.EndFrame();
+			inFrame = false;
 			LoadPendingScene();
 		}
 

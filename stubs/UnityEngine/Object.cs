@@ -337,7 +337,7 @@ namespace UnityEngine
 				object y = top.Current;
 				if (y is IEnumerator inner) { co.stack.Push(inner); continue; }
 				co.wakeAt = y is WaitForSeconds w ? Time.time + w.seconds : 0;
-				co.frame = Time.frameCount;
+				co.frame = Time.frameCount + (Engine.inFrame ? 0 : 1);
 				if (y is Coroutine other) { co.stack.Push(Wait(other)); continue; }
 				return;
 			}
