@@ -64,8 +64,8 @@ namespace DG.Tweening
 		}
 		static Tweener ColorTo(UnityEngine.Object target, Func<Color> get, Action<Color> set, Color end, float duration)
 		{
-			Color from = get();
-			return DOTween.To(target, duration, k => set(Color.Lerp(from, end, k)));
+			Color? from = null; // read when the tween first runs, as DOTween does (a null target never runs)
+			return DOTween.To(target, duration, k => { from = from ?? get(); set(Color.Lerp(from.Value, end, k)); });
 		}
 
 		public static Tweener DOFade(this Graphic g, float endValue, float duration) => Fade(g, () => g.color, c => g.color = c, endValue, duration);

@@ -15,7 +15,6 @@ public class PathMap {
 		Vector2 min = Vector2.Min(start, end);
 		Vector2 max = Vector2.Max(start, end);
 		foreach(RaycastHit2D hit in Physics2D.CircleCastAll(start, step, SimplePath.Dirrection(start, end), Vector2.Distance(start, end))) {
-			if(hit.collider.isTrigger) continue;
 			Bounds b = hit.collider.bounds;
 			min = Vector2.Min(min, b.min);
 			max = Vector2.Max(max, b.max);

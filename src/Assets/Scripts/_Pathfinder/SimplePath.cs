@@ -3,22 +3,12 @@ using UnityEngine;
 
 public static class SimplePath {
 
-	static bool IsObstacle(Collider2D c) {
-		return c != null && !c.isTrigger;
-	}
-
 	public static bool isWalkablePosition(Vector2 point, float width) {
-		foreach(Collider2D c in Physics2D.OverlapCircleAll(point, width / 2)) {
-			if(IsObstacle(c)) return false;
-		}
-		return true;
+		return Physics2D.OverlapCircleAll(point, width / 2).Length == 0;
 	}
 
 	public static bool IsSimple(Vector2 from, Vector2 to, float width) {
-		foreach(RaycastHit2D hit in Physics2D.CircleCastAll(from, width / 2, Dirrection(from, to), Vector2.Distance(from, to))) {
-			if(IsObstacle(hit.collider)) return false;
-		}
-		return true;
+		return Physics2D.CircleCastAll(from, width / 2, Dirrection(from, to), Vector2.Distance(from, to)).Length == 0;
 	}
 
 	public static bool GetFirstPoint(List<Vector2> points, Vector2 from, Vector2 to, float width) {
@@ -39,9 +29,7 @@ public static class SimplePath {
 	}
 
 	public static float ColliderDistance(Vector2 dir, Vector2 point, float max) {
-		foreach(RaycastHit2D hit in Physics2D.RaycastAll(point, dir, max)) {
-			if(IsObstacle(hit.collider)) return hit.distance;
-		}
-		return max;
+		RaycastHit2D[] hits = Physics2D.RaycastAll(point, dir, max);
+		return hits.Length > 0 ? hits[0].distance : max;
 	}
 }
