@@ -16,6 +16,7 @@ public class LevelsPack : MonoBehaviour {
 			pos.x = firstPosition.x;
 			for (int j = 0; j < columns; j++) {
 				GameObject go = (GameObject)GameObject.Instantiate (LevelIco,pos,LevelIco.transform.rotation);
+				pos.x += step.x;
 			}
 			pos.y -= step.y;
 		}

@@ -9,15 +9,16 @@ public class NoGoldsStarsMessage : MonoBehaviour {
 	
 	void Show(){
 	 	int cur = 0;
+		int need = needsStars;
 		if(needsStars == 0){
-					needsStars = WorldsSceneUI.instance.countStars2UnlockUnderwater;
+					need = WorldsSceneUI.instance.countStars2UnlockUnderwater;
 					cur = PlayerData.AllPlayerStarsCount();
 			}
 		int gold = PlayerData.goldStars;
 		Text t = GetComponent<Text>();
 		t.text = Localizator.instance.GetText("Your do not have enought Gold Stars.")+" \r\n" 
 			+ Localizator.instance.GetText("You have") +" "+ gold.ToString() +", "
-			+ Localizator.instance.GetText("but need") +" " +(needsStars - cur).ToString() +".";
+			+ Localizator.instance.GetText("but need") +" " +(need - cur).ToString() +".";
 	}
 
 	void OnEnable(){
