@@ -10,6 +10,9 @@ public class DrawHelpLines : Singleton<DrawHelpLines>
         if (GameController.curWorld == LevelsWorlds.space) level += 2000;
         if (GameController.curWorld == LevelsWorlds.sQuest) level += 4000;
 
+        // HelpDialog draws on OnEnable and again on its first Start: keep one set of lines
+        foreach (GameObject old in GameObject.FindGameObjectsWithTag("HelpLines")) Destroy(old);
+
         LinesContainer container = new LinesContainer();
         container.Read(level);
 
