@@ -13,22 +13,7 @@ public class DrawingTests : Play
 	// the game scene as the example lays it out: camera, drawing, line prefab, menu line, a 2x2 box at 0,0
 	void Scene()
 	{
-		MainCamera();
-		GameObject p = Engine.Prefab("Line");
-		p.AddComponent<LineRenderer>();
-		p.AddComponent<PolygonCollider2D>().SetPath(0, new Vector2[0]);
-		p.AddComponent<Rigidbody2D>();
-		for (int i = 0; i < 2; i++)
-		{
-			GameObject e = Child(p, "End");
-			e.AddComponent<SpriteRenderer>();
-			e.AddComponent<CircleCollider2D>().enabled = false;
-		}
-		draw = Make<DrawLineManager>("DrawLineManager", typeof(PathfinderController), typeof(InputSystem));
-		draw.DrawLinePrefab = p;
-		draw.menuPosition = new GameObject("Menu").transform;
-		draw.menuPosition.position = new Vector3(0, -4, 0);
-		draw.extCamera = new GameObject("Magnifier");
+		draw = Pen();
 		Make<BoxCollider2D>("Box").transform.localScale = new Vector3(2, 2, 1);
 		pen = Make<SpriteRenderer>("Pen", typeof(DrawPointView));
 		Frames(1);

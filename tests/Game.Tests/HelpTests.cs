@@ -17,18 +17,8 @@ public class HelpTests : Play
 
 	void Scene()
 	{
-		MainCamera();
-		GameObject p = Engine.Prefab("Line");
-		p.AddComponent<LineRenderer>();
-		p.AddComponent<PolygonCollider2D>().SetPath(0, new Vector2[0]);
-		p.AddComponent<Rigidbody2D>();
-		for (int i = 0; i < 2; i++) { GameObject e = Child(p, "End"); e.AddComponent<SpriteRenderer>(); e.AddComponent<CircleCollider2D>().enabled = false; }
-		draw = Make<DrawLineManager>("Draw", typeof(PathfinderController), typeof(InputSystem));
-		draw.DrawLinePrefab = p;
-		draw.menuPosition = new GameObject("Menu").transform;
-		draw.menuPosition.position = new Vector3(0, -4, 0);
-		draw.extCamera = new GameObject("Lens");
-		Make<DrawHelpLines>("Help").linePrefab = p;
+		draw = Pen();
+		Make<DrawHelpLines>("Help").linePrefab = draw.DrawLinePrefab;
 		Make<RecorderDrawLines>("Rec");
 		Make<GameUIHandle>("UI");
 		game = Make<GameController>("Game");

@@ -70,8 +70,6 @@ public class MenuTests : Play
 	[Fact]
 	public void StartMenu()
 	{
-		var log = new System.IO.StringWriter();
-		Console.SetOut(log);
 		SoundManager sm = Sounds();
 		StartMenuUI ui = Make<StartMenuUI>("StartMenu");
 		ui.buttonMusik = Make<Button>("m");
@@ -93,9 +91,7 @@ public class MenuTests : Play
 		PlayerData.goldStars = 3;
 		ui.OnResetAllData();
 		Assert.False(PlayerPrefs.HasKey(PlayerData.goldStarsTag));
-		ui.OnButtonPlay();
-		Frames(1);
-		Assert.Contains("AdsManager.Login StartMenu", log.ToString());
+		Assert.Contains("AdsManager.Login StartMenu", Log(() => { ui.OnButtonPlay(); Frames(1); }));
 		Assert.Equal("WorldsScene", Scene);
 	}
 

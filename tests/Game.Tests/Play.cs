@@ -85,6 +85,28 @@ public abstract class Play : IDisposable
 		return cam;
 	}
 
+	// the pen as the game scene lays it out: camera, DrawLineManager with its line prefab (two end points), menu line at y=-4
+	protected static DrawLineManager Pen()
+	{
+		MainCamera();
+		GameObject line = Engine.Prefab("Line");
+		line.AddComponent<LineRenderer>();
+		line.AddComponent<PolygonCollider2D>().SetPath(0, new Vector2[0]);
+		line.AddComponent<Rigidbody2D>();
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject end = Child(line, "End");
+			end.AddComponent<SpriteRenderer>();
+			end.AddComponent<CircleCollider2D>().enabled = false;
+		}
+		DrawLineManager draw = Make<DrawLineManager>("DrawLineManager", typeof(PathfinderController), typeof(InputSystem));
+		draw.DrawLinePrefab = line;
+		draw.menuPosition = new GameObject("Menu").transform;
+		draw.menuPosition.position = new Vector3(0, -4, 0);
+		draw.extCamera = new GameObject("Magnifier");
+		return draw;
+	}
+
 	protected static SoundManager Sounds()
 	{
 		SoundManager sm = Make<SoundManager>("SoundManager");
@@ -93,6 +115,16 @@ public abstract class Play : IDisposable
 		sm.sound = sm.gameObject.AddComponent<AudioSource>();
 		sm.truckMove = sm.gameObject.AddComponent<AudioSource>();
 		return sm;
+	}
+
+	// what the game logs while the action runs
+	protected static string Log(Action action)
+	{
+		StringWriter log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		try { action(); } finally { Console.SetOut(console); }
+		return log.ToString().Replace("\r", "");
 	}
 
 	protected static void Frames(int n) => Engine.Frames(n);

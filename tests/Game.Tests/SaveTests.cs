@@ -32,22 +32,7 @@ public class SaveTests : Play
 
 	public SaveTests()
 	{
-		MainCamera();
-		GameObject line = Engine.Prefab("Line");
-		line.AddComponent<LineRenderer>();
-		line.AddComponent<PolygonCollider2D>().SetPath(0, new Vector2[0]);
-		line.AddComponent<Rigidbody2D>();
-		foreach (string end in new[] { "Begin", "End" })
-		{
-			GameObject p = Child(line, end);
-			p.AddComponent<SpriteRenderer>();
-			p.AddComponent<CircleCollider2D>().enabled = false;
-		}
-		DrawLineManager draw = Make<DrawLineManager>("Draw", typeof(PathfinderController), typeof(InputSystem));
-		draw.DrawLinePrefab = line;
-		draw.menuPosition = new GameObject("Menu").transform;
-		draw.menuPosition.position = new Vector3(0, -4, 0);
-		draw.extCamera = new GameObject("Lens");
+		Pen();
 
 		GameObject star = Engine.Prefab("Star");
 		star.AddComponent<SpriteRenderer>();

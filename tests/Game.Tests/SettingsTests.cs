@@ -7,13 +7,6 @@ using Xunit;
 
 public class SettingsTests : Play
 {
-	static string Log(Action a)
-	{
-		var w = new StringWriter(); var o = Console.Out; Console.SetOut(w);
-		try { a(); } finally { Console.SetOut(o); }
-		return w.ToString().Replace("\r", "");
-	}
-
 	static SettingsPanel Panel()
 	{
 		SettingsPanel p = Make<SettingsPanel>("Settings", typeof(Animator));
@@ -22,7 +15,7 @@ public class SettingsTests : Play
 	}
 
 	// the pen, its magnifier and an obstacle where strokes start
-	static GameObject Pen()
+	static GameObject LensPen()
 	{
 		MainCamera();
 		DrawLineManager d = Make<DrawLineManager>("Pen", typeof(PathfinderController), typeof(InputSystem));
@@ -114,7 +107,7 @@ public class SettingsTests : Play
 		MagnifierButton b = Make<MagnifierButton>("Magnifier");
 		b.image = Make<Image>("Image");
 		b.enableColor = Color.green; b.disableColor = Color.red;
-		GameObject view = Pen();
+		GameObject view = LensPen();
 		Frames(1);
 		Assert.Equal(Color.green, b.image.color);
 		Hold(true);
@@ -131,7 +124,7 @@ public class SettingsTests : Play
 	[Fact]
 	public void LockedMagnifierShowsNoView()
 	{
-		GameObject view = Pen();
+		GameObject view = LensPen();
 		Frames(1);
 		Hold(true);
 		Assert.True(GameObject.Find("Lens"));
