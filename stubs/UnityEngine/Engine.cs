@@ -97,7 +97,7 @@ namespace UnityEngine
 		public static float deltaTime = 0.02f;
 	}
 
-	public enum KeyCode { None, Escape, Space, Return }
+	public enum KeyCode { None, Escape }
 
 	public struct Touch
 	{
@@ -124,7 +124,6 @@ namespace UnityEngine
 		internal static void EndFrame() { down = up = false; keysDown.Clear(); }
 		public static bool GetMouseButtonDown(int button) => button == 0 && down;
 		public static bool GetMouseButtonUp(int button) => button == 0 && up;
-		public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
 		public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
 	}
 
@@ -137,7 +136,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5f;
-		public bool orthographic = true;
 		public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera")) ?? Object.FindObjectOfType<Camera>();
 
 		float unitsPerPixel => 2 * orthographicSize / Screen.height;
@@ -212,7 +210,6 @@ namespace UnityEngine
 	{
 		public static bool isPlaying = true;
 		public static string persistentDataPath => Path.Combine(Directory.GetCurrentDirectory(), "PersistentData");
-		public static string dataPath => Path.Combine(Directory.GetCurrentDirectory(), "Assets");
 		public static SystemLanguage systemLanguage => SystemLanguage.English;
 		public static void Quit() { PlayerPrefs.Save(); isPlaying = false; Debug.Log("Application.Quit"); }
 		public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
@@ -233,7 +230,7 @@ namespace UnityEngine.SceneManagement
 		public string name;
 	}
 
-	public enum LoadSceneMode { Single, Additive }
+	public enum LoadSceneMode { Single }
 
 	public static class SceneManager
 	{

@@ -107,7 +107,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 		public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c));
-		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 		public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
@@ -181,7 +180,6 @@ namespace UnityEngine
 		}
 
 		public static GameObject Find(string name) => all.FirstOrDefault(g => g.live && g.name == name);
-		public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
 		public static GameObject[] FindGameObjectsWithTag(string tag) => all.Where(g => g.live && g.tag == tag).ToArray();
 
 		public void SendMessage(string method, object arg = null)
@@ -198,12 +196,9 @@ namespace UnityEngine
 		public override string name { get => gameObject != null ? gameObject.name : base.name; set { if (gameObject != null) gameObject.name = value; else base.name = value; } }
 
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => gameObject.GetComponent(type);
-		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 		public bool CompareTag(string t) => gameObject.CompareTag(t);
-		public void SendMessage(string method, object arg = null) => gameObject.SendMessage(method, arg);
 
 		internal virtual Component CloneComponent()
 		{
@@ -348,14 +343,10 @@ namespace UnityEngine
 		static IEnumerator Wait(Coroutine other) { while (!other.done) yield return null; }
 
 		public void StopAllCoroutines() { foreach (var c in coroutines) c.done = true; coroutines.Clear(); }
-		public void StopCoroutine(Coroutine c) { if (c != null) { c.done = true; coroutines.Remove(c); } }
 
 		public void Invoke(string method, float time) => invokes.Add((method, Time.time + time));
 		public void CancelInvoke() => invokes.Clear();
 		public void CancelInvoke(string method) => invokes.RemoveAll(i => i.method == method);
-		public bool IsInvoking(string method) => invokes.Any(i => i.method == method);
-
-		public static void print(object o) => Debug.Log(o);
 	}
 
 	public class Transform : Component, IEnumerable
@@ -387,7 +378,6 @@ namespace UnityEngine
 		public Transform GetChild(int i) => children[i];
 		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 		public void SetSiblingIndex(int i) { if (parent_ == null) return; var l = parent_.children; l.Remove(this); l.Insert(Math.Min(i, l.Count), this); }
-		public int GetSiblingIndex() => parent_ == null ? 0 : parent_.children.IndexOf(this);
 
 		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -413,8 +403,7 @@ namespace UnityEngine
 			get => parent_ == null ? localRotation : parent_.rotation * localRotation;
 			set => localRotation = parent_ == null ? value : Quaternion.Inverse(parent_.rotation) * value;
 		}
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
+		public Vector3 eulerAngles => rotation.eulerAngles;
 
 		public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -425,8 +414,6 @@ namespace UnityEngine
 
 		public void Rotate(Vector3 euler) => localRotation = localRotation * Quaternion.Euler(euler);
 		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-		public void Translate(Vector3 d) => position += d;
-		public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
 	}
 
 	public class RectTransform : Transform
@@ -436,7 +423,6 @@ namespace UnityEngine
 			get => localPosition;
 			set => localPosition = new Vector3(value.x, value.y, localPosition.z);
 		}
-		public Vector2 sizeDelta = new Vector2(100, 100);
 	}
 
 	public class ScriptableObject : Object

@@ -9,7 +9,6 @@ namespace UnityEngine
 	public abstract class Collider2D : Behaviour
 	{
 		public bool isTrigger;
-		public Vector2 offset;
 
 		internal abstract Vector2[] Outline();
 		internal virtual float Radius => 0;
@@ -53,7 +52,7 @@ namespace UnityEngine
 			return false;
 		}
 
-		internal Vector2 World(Vector2 p) => transform.TransformPoint(p + offset);
+		internal Vector2 World(Vector2 p) => transform.TransformPoint(p);
 
 		static bool Inside(Vector2[] poly, Vector2 p)
 		{
@@ -123,9 +122,7 @@ namespace UnityEngine
 	{
 		public Collider2D collider;
 		public Vector2 point;
-		public Vector2 centroid;
 		public float distance;
-		public Transform transform => collider?.transform;
 	}
 
 	public static class Physics2D
@@ -148,7 +145,7 @@ namespace UnityEngine
 					Vector2 center = origin + direction * d;
 					if (c.Distance(center) <= radius)
 					{
-						hits.Add(new RaycastHit2D { collider = c, centroid = center, distance = d, point = c.Distance(center) > 0 ? c.ClosestPoint(center) : center });
+						hits.Add(new RaycastHit2D { collider = c, distance = d, point = c.Distance(center) > 0 ? c.ClosestPoint(center) : center });
 						break;
 					}
 					if (d >= distance) break;
@@ -161,12 +158,10 @@ namespace UnityEngine
 	}
 
 	public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-	public enum ForceMode2D { Force, Impulse }
 
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
-		public float angularVelocity;
 		public float mass = 1f;
 		public float gravityScale = 1f;
 		public RigidbodyType2D bodyType;
@@ -177,7 +172,6 @@ namespace UnityEngine
 	public struct JointMotor2D
 	{
 		public float motorSpeed;
-		public float maxMotorTorque;
 	}
 
 	public class Joint2D : Behaviour { }
@@ -185,7 +179,6 @@ namespace UnityEngine
 	public class WheelJoint2D : Joint2D
 	{
 		public JointMotor2D motor;
-		public bool useMotor;
 	}
 
 	public class HingeJoint2D : Joint2D { }

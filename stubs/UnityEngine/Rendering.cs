@@ -12,9 +12,7 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		public Texture2D texture;
-		public Rect rect;
-		public Vector2 pivot;
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, pivot = pivot };
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture };
 	}
 
 	public class SpriteRenderer : Renderer
@@ -41,14 +39,13 @@ namespace UnityEngine
 		public string text;
 	}
 
-	public enum TextureFormat { RGB24, RGBA32, ARGB32 }
+	public enum TextureFormat { RGB24 }
 
 	public class Texture2D : Object
 	{
 		public int width { get; }
 		public int height { get; }
 		Color[] pixels;
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
 			this.width = width; this.height = height;
@@ -101,7 +98,6 @@ namespace UnityEngine.Events
 	{
 		List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction a) => listeners.Add(a);
-		public void RemoveListener(UnityAction a) => listeners.Remove(a);
 		public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
 	}
 }
