@@ -44,7 +44,7 @@ namespace UnityEngine
 		public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			var live = GameObject.all.Where(g => g.inScene && g.activeInHierarchy).ToList();
+			var live = GameObject.all.Where(g => g.live).ToList();
 			if (type == typeof(GameObject)) return live.ToArray();
 			return live.SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c)).ToArray();
 		}
@@ -60,7 +60,6 @@ namespace UnityEngine
 		public Transform transform { get; private set; }
 		public GameObject gameObject => this;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;

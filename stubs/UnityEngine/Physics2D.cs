@@ -13,9 +13,10 @@ namespace UnityEngine
 		internal abstract Vector2[] Outline();
 		internal virtual float Radius => 0;
 
-		internal float Distance(Vector2 p)
+		internal float Distance(Vector2 p) => Distance(Outline(), p);
+
+		internal float Distance(Vector2[] poly, Vector2 p)
 		{
-			Vector2[] poly = Outline();
 			if (poly.Length == 1) return Math.Max(0, Vector2.Distance(p, poly[0]) - Radius);
 			return Inside(poly, p) ? 0 : Vector2.Distance(p, Closest(poly, p));
 		}
@@ -44,8 +45,8 @@ namespace UnityEngine
 			if (other == null || !Physics2D.Active(this) || !Physics2D.Active(other)) return false;
 			Vector2[] a = Outline(), b = other.Outline();
 			float tolerance = 0.01f + Radius + other.Radius;
-			foreach (Vector2 p in a) if (other.Distance(p) <= tolerance - other.Radius) return true;
-			foreach (Vector2 p in b) if (Distance(p) <= tolerance - Radius) return true;
+			foreach (Vector2 p in a) if (other.Distance(b, p) <= tolerance - other.Radius) return true;
+			foreach (Vector2 p in b) if (Distance(a, p) <= tolerance - Radius) return true;
 			for (int i = 0; i < a.Length && a.Length > 1; i++)
 				for (int j = 0; j < b.Length && b.Length > 1; j++)
 					if (Cross(a[i], a[(i + 1) % a.Length], b[j], b[(j + 1) % b.Length])) return true;
@@ -140,12 +141,14 @@ namespace UnityEngine
 			var hits = new List<RaycastHit2D>();
 			foreach (Collider2D c in Colliders())
 			{
+				Vector2[] poly = c.Outline();
 				for (float d = 0; ; d = Math.Min(distance, d + step))
 				{
 					Vector2 center = origin + direction * d;
-					if (c.Distance(center) <= radius)
+					float gap = c.Distance(poly, center);
+					if (gap <= radius)
 					{
-						hits.Add(new RaycastHit2D { collider = c, distance = d, point = c.Distance(center) > 0 ? c.ClosestPoint(center) : center });
+						hits.Add(new RaycastHit2D { collider = c, distance = d, point = gap > 0 ? c.ClosestPoint(center) : center });
 						break;
 					}
 					if (d >= distance) break;
