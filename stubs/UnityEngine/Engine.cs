@@ -58,6 +58,7 @@ namespace UnityEngine
 				if (!mb.started && mb.isActiveAndEnabled && !mb.destroyed) { mb.started = true; mb.Call("Start"); }
 			foreach (MonoBehaviour mb in Behaviours())
 				if (mb.started && mb.isActiveAndEnabled && !mb.destroyed) mb.Call("Update");
+			DG.Tweening.DOTween.Update(Time.deltaTime);
 			foreach (MonoBehaviour mb in GameObject.all.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
 			{
 				foreach (var inv in mb.invokes.Where(i => i.at <= Time.time).ToList())
@@ -68,7 +69,6 @@ namespace UnityEngine
 				foreach (Coroutine co in mb.coroutines.ToList())
 					if (!co.done && co.wakeAt <= Time.time && co.frame < Time.frameCount && !mb.destroyed && mb.gameObject.live) mb.Step(co);
 			}
-			DG.Tweening.DOTween.Update(Time.deltaTime);
 			foreach (MonoBehaviour mb in Behaviours())
 				if (mb.isActiveAndEnabled && mb.GetComponent<Camera>() != null) mb.Call("OnPostRender");
 			Input.EndFrame();

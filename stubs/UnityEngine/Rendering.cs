@@ -69,10 +69,12 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public bool isPlaying;
+		bool playing;
+		float playedAt;
+		public bool isPlaying => playing && (clip == null || Time.time < playedAt + clip.length);
 		public AudioClip lastOneShot;
-		public void Play() => isPlaying = true;
-		public void Stop() => isPlaying = false;
+		public void Play() { playing = true; playedAt = Time.time; }
+		public void Stop() => playing = false;
 		public void PlayOneShot(AudioClip clip) => lastOneShot = clip;
 	}
 

@@ -168,6 +168,11 @@ public class SettingsTests : Play
 			Assert.DoesNotContain(sm.music, m => m.isPlaying);
 		}
 		Assert.Equal(2, played.Count);
+		PlayerData.isMusik = true;
+		sm.PlayMusik(true);
+		Seconds(300);
+		sm.PlayMusik(false);
+		Assert.DoesNotContain(sm.music, m => m.isPlaying);
 	}
 
 	[Fact]

@@ -150,6 +150,9 @@ public class WinTests : Play
 	public void QuestWinOpensNextQuestLevel()
 	{
 		Scene(LevelsWorlds.sQuest, 2, 3);
+		Assert.Equal("12", Win(1.5f));
+		cargo.transform.position = Vector3.zero;
+		Seconds(8);
 		Assert.Equal("123", Win(4));
 		Assert.True(dialog.activeSelf);
 		Assert.Equal("3", win.stars.GetComponent<Text>().text);
