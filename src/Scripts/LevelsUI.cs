@@ -73,7 +73,7 @@ public class LevelsUI : MonoBehaviour {
 
 	void OnUpdate(object arg){
 		int num = (int)arg;
-		if(num == levelNumber){
+		if(num == levelNumber && world == GameController.curWorld){
 			UpdateView();
 		}
 	}

@@ -106,7 +106,7 @@ public class MenuTests : Play
 		Text msg = Txt<StarsCountMsg>(), gold = Txt<NoGoldsStarsMessage>(), ground = Txt<StarsCountShow>(), space = Txt<StarsCountShow>();
 		space.GetComponent<StarsCountShow>().world = LevelsWorlds.space;
 		Frames(1);
-		Assert.EndsWith(" 50 stars! \r\nYou need 45!", msg.text);
+		Assert.Equal("You should have at least 50 stars! You need 45 more.", msg.text);
 		Assert.Equal("You do not have enough Gold Stars. \r\nYou have 4, but need 45.", gold.text);
 		Assert.Equal(("3", "2"), (ground.text, space.text));
 		foreach (var (w, scene) in new[] { (LevelsWorlds.ground, "LevelsScene"), (LevelsWorlds.underwater, "UnderwaterLevelsScene"), (LevelsWorlds.space, "SpaceLevelsScene") })
@@ -173,7 +173,10 @@ public class MenuTests : Play
 		Text left = Txt<GoldenStarsShow>();
 		LevelsUI ico = Icon(new GameObject("s"));
 		ico.levelNumber = 3;
+		LevelsUI quest = Icon(new GameObject("q"), LevelsWorlds.sQuest);
+		quest.levelNumber = 3;
 		Frames(2);
+		quest.transform.parent.gameObject.SetActive(false);
 		Assert.Equal("1", left.text);
 		ico.OnLevel();
 		p.ShowOpenLevelDialog();

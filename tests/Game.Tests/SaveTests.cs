@@ -9,10 +9,10 @@ using Xunit;
 
 public class SaveTests : Play
 {
-	readonly GameSceneManager game;
-	readonly DiskDialog disk;
-	readonly Text stars;
-	readonly GameObject truck, cargo, figure;
+	GameSceneManager game;
+	DiskDialog disk;
+	Text stars;
+	GameObject truck, cargo, figure;
 
 	static GameObject Shape(GameObject go, GOType type, float x, float y)
 	{
@@ -30,9 +30,18 @@ public class SaveTests : Play
 		return go;
 	}
 
-	public SaveTests()
+	public SaveTests() => Layout();
+
+	// the quest scene, with two crates that level 99 loads
+	void Layout()
 	{
 		Pen();
+		GameObject crate = Shape(Engine.Prefab("Crate"), GOType.figure, 0, 0);
+		Engine.Register("Prefabs/Crate", crate);
+		GameLevel level = ScriptableObject.CreateInstance<GameLevel>();
+		level.levelShapes = new[] { 1, 3 }.Select(x => new StaticShape { prefabPath = "Crate", position = new Vector3(x, -3, 0), rotation = Quaternion.identity, scale = Vector3.one }).ToArray();
+		Engine.Register("Level99", level);
+		GameController.isTestMode = false;
 
 		GameObject star = Engine.Prefab("Star");
 		star.AddComponent<SpriteRenderer>();
@@ -64,6 +73,8 @@ public class SaveTests : Play
 		Frames(1);
 	}
 
+	static GameObject[] Crates() => GameObject.FindGameObjectsWithTag("LevelShape").Where(g => g.name.StartsWith("Crate")).OrderBy(g => g.transform.position.x).ToArray();
+
 	static LineRenderer[] Lines() => UnityEngine.Object.FindObjectsOfType<LineRenderer>().OrderBy(l => l.GetPosition(0).y).ToArray();
 
 	static string Shot(LineRenderer l) => $"{l.GetPosition(0)} {l.GetPosition(l.positionCount - 1)} {l.GetComponent<Rigidbody2D>().mass} {l.GetComponent<PolygonCollider2D>().enabled}";
@@ -74,6 +85,9 @@ public class SaveTests : Play
 		Stroke(1);
 		Stroke(2);
 		string[] saved = Lines().Select(Shot).ToArray();
+		GameObject[] crates = Crates();
+		crates[0].transform.position = new Vector3(2, -1, 0);
+		crates[1].transform.position = new Vector3(4, -1, 0);
 		disk.Show(true);
 		game.OnSaveGame();
 		Assert.False(disk.dialog.activeSelf);
@@ -94,6 +108,14 @@ public class SaveTests : Play
 		Assert.Equal(4, GameController.countStars);
 		Assert.Equal("4", stars.text);
 		Assert.False(disk.dialog.activeSelf);
+
+		UnityEngine.SceneManagement.SceneManager.LoadScene("QuestOnTheGround");
+		Frames(1);
+		Layout();
+		Assert.Equal(new Vector3(3, -3, 0), Crates()[1].transform.position);
+		game.OnRestoreGame();
+		Assert.Equal(new[] { new Vector3(2, -1, 0), new Vector3(4, -1, 0) }, Crates().Select(c => c.transform.position));
+		Assert.Equal(saved, Lines().Select(Shot).ToArray());
 	}
 
 	[Fact]

@@ -212,9 +212,10 @@ public class SettingsTests : Play
 			GameAnalitics.EventRestart(5);
 			GameController.curWorld = LevelsWorlds.underwater;
 			GameAnalitics.EventTouchHelp(5, true);
+			GameAnalitics.EventDiscardHelp(5);
 		});
 		Assert.Equal("W: 800 H: 480", t.text);
 		Assert.False(d.gameObject.activeSelf);
-		Assert.Equal("OpenURL http://b\nAnalytics RestartLevel {level=5}\nAnalytics EventTouchHelp {level=1005, isConnected=True}\n", log);
+		Assert.Equal("OpenURL http://b\nAnalytics RestartLevel {level=5}\nAnalytics EventTouchHelp {level=1005, isConnected=True}\nAnalytics EventDiscardHelp {level=1005}\n", log);
 	}
 }

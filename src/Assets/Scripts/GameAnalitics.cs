@@ -120,7 +120,7 @@ public class GameAnalitics : MonoBehaviour {
     public static void EventDiscardHelp(int level)
     {
         level = World2Level(level);
-        Analytics.CustomEvent("EventTouchHelp", new Dictionary<string, object>
+        Analytics.CustomEvent("EventDiscardHelp", new Dictionary<string, object>
         {
             { "level", level }
         });

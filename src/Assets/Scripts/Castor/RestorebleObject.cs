@@ -6,7 +6,7 @@ public class RestorebleObject : MonoBehaviour {
 	public long id;
 	public GOType type;
 
-	void Awake() {
+	void Start() {
 		long x = (long)(transform.position.x * 10);
 		long y = (long)(transform.position.y * 10);
 		
@@ -165,6 +165,7 @@ public class SaveGameManager {
 		byte[] data = Convert.FromBase64String (sData);
 		
 		SavedLevelData sb = (SavedLevelData)ByteArrayToObject (data);
+		UpdateShapesData();
 		Debug.Log ("FromString  = " + sb.playObjects.Count);
 		foreach (SaveGameObject item in sb.playObjects) {
 			if ((item.type == GOType.truck) || item.type == GOType.cargo) {

@@ -14,9 +14,7 @@ public class StarsCountMsg : MonoBehaviour {
 		int current = PlayerData.AllPlayerStarsCount();
 
 		Text t = GetComponent<Text>();
-		t.text = Localizator.instance.GetText("Your should have at least") + " " + costOf.ToString() + " "
-			+ Localizator.instance.GetText("stars") + "! \r\n" + Localizator.instance.GetText("Your needs further") 
-			+ " " + (costOf - current).ToString() + "!";
+		t.text = Localizator.instance.GetText("Your should have at least").Replace("&1", costOf.ToString()).Replace("&2", (costOf - current).ToString());
 	}
 
 	void OnEnable()
