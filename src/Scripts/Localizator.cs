@@ -33,6 +33,7 @@ public class Localizator : MonoBehaviour {
 	}
 
 	public string GetText(string key){
+		if(languageManager == null) Start();
 		return languageManager.GetTextValue(key);
 	}
 }

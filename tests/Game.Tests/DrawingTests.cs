@@ -15,8 +15,12 @@ public class DrawingTests : Play
 	{
 		draw = Pen();
 		Make<BoxCollider2D>("Box").transform.localScale = new Vector3(2, 2, 1);
-		pen = Make<SpriteRenderer>("Pen", typeof(DrawPointView));
-		Frames(1);
+		GameObject dot = new GameObject("Pen");
+		dot.SetActive(false); // the scene's pen point wakes with its renderer, still red
+		(pen = dot.AddComponent<SpriteRenderer>()).color = Color.red;
+		dot.AddComponent<DrawPointView>();
+		dot.SetActive(true);
+		Seconds(0.3f);
 	}
 
 	Text Stars()
@@ -51,6 +55,7 @@ public class DrawingTests : Play
 		GameObject finger = Make<HelpFingerLevel2>("Finger").gameObject;
 		int started = 0;
 		object stopped = null;
+		Assert.Equal(Color.white, pen.color);
 		EventManager.Subscribe(DrawLineManager.eOnStartDraw, a => started++);
 		EventManager.Subscribe(DrawLineManager.eOnstopDraw, a => stopped = a);
 		List<Color> colors = Stroke(-3, 0, 5, 0);

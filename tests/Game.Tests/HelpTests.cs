@@ -176,6 +176,7 @@ public class HelpTests : Play
 		old.lines.Add(new LineRecord { line = new List<Vector3> { new Vector3(-1.25f, 2, 0), new Vector3(3, 0.5f, 0) } });
 		using (var w = new StreamWriter("Assets/Resources/Help/help5", false, Encoding.GetEncoding(1252))) xml.Serialize(w, old);
 		new LinesContainer().Convert(5);
+		File.Open("Assets/Resources/Help/New/help5.txt", FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
 		byte[] data = File.ReadAllBytes("Assets/Resources/Help/New/help5.txt");
 		Assert.Contains("encoding=\"utf-8\"", Encoding.UTF8.GetString(data));
 		Assert.Equal(Lines(old), Lines((LinesContainer)xml.Deserialize(new MemoryStream(data))));

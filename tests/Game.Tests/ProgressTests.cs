@@ -47,7 +47,11 @@ public class LanguageTests : Play
 	public void TextsTakeTheirEnglishValuesAndAnUnknownLanguageKeepsEnglish()
 	{
 		Make<Localizator>("Localizator").language = "xx";
+		Text early = Make<Text>("Early");
+		early.text = "Your needs further";
+		early.gameObject.AddComponent<LocalizationText>();
 		Frames(1);
+		Assert.Equal("You need", early.text);
 		Make<Localizator>("Second");
 		Frames(1);
 		Assert.Single(Object.FindObjectsOfType<Localizator>());

@@ -48,6 +48,8 @@ public class SettingsTests : Play
 		p.OnSettings();
 		Assert.False(p.isOpen() || gc.isSettingsOpen);
 		Assert.True(p.panelButtons[0].interactable && sm.music[0].isPlaying);
+		p.OnSettings(); p.Close();
+		Assert.True(p.panelButtons[0].interactable && !gc.isSettingsOpen);
 		p.OnMusic(); p.OnSound();
 		Assert.False(sm.music[0].isPlaying || PlayerData.isMusik || PlayerData.isSound || p.music.interactable || p.sound.interactable);
 		Assert.Equal(0, PlayerPrefs.GetInt(PlayerData.isMusikTag, 1) + PlayerPrefs.GetInt(PlayerData.isSoundTag, 1));

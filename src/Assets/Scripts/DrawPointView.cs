@@ -32,6 +32,7 @@ public class DrawPointView : MonoBehaviour {
         }
     }
     void Awake() {
+        sRenderer = GetComponent<SpriteRenderer>();
         viewColor = DrawPointViewState.unactive;
     }
 
@@ -51,7 +52,6 @@ public class DrawPointView : MonoBehaviour {
     }
     void Start() {
         myTransform = transform;
-        sRenderer = GetComponent<SpriteRenderer>();
         normalScale = myTransform.localScale;
         EventManager.Subscribe(PathfinderController.eOnDrawPoint, new EventManager.dfnObj(OnPoint));
     }

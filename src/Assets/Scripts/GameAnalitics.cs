@@ -12,6 +12,14 @@ public class GameAnalitics : MonoBehaviour {
         {
             return level + 1000;
         }
+        if (GameController.curWorld == LevelsWorlds.space)
+        {
+            return level + 2000;
+        }
+        if (GameController.curWorld == LevelsWorlds.sQuest)
+        {
+            return level + 4000;
+        }
   
         return level;
     }

@@ -81,6 +81,7 @@ public class EditorController : Singleton<EditorController> {
     }
 
     public void OnEditButtonDown(int type){
+        StopAllCoroutines();
         StartCoroutine(coChangeEditValue(type));
     }
 

@@ -40,7 +40,7 @@ public class LinesContainer {
 
 		serializer.Serialize (sw, this);
 
-		stream.Close();
+		sw.Close();
 	}
 
 	public void Convert () {

@@ -22,6 +22,7 @@ public class Screenshoot : Singleton<Screenshoot>
 		int height = Screen.height;
 
 		if (grab) {
+			if (tex) Destroy (tex);
 			tex = new Texture2D (width, height, TextureFormat.RGB24, false);
 			tex.ReadPixels (new Rect (0, 0, width, height), 0, 0, false);
 			tex.Apply ();

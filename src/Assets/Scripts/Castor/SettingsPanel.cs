@@ -33,6 +33,7 @@ public class SettingsPanel : Singleton<SettingsPanel> {
 		bool open = false;
 		Singleton<GameController>.instance.isSettingsOpen = open;
 		animator.SetBool("open", open);
+		LockPanelButtons(open);
 	}
 
 	public void EnablePlayButton() {

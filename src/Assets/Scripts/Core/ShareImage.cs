@@ -13,7 +13,7 @@ public class ShareImage : MonoBehaviour
         AndroidJavaObject sendIntent = new AndroidJavaObject("android.content.Intent");
         sendIntent.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
         AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
-        AndroidJavaObject uri = uriClass.CallStatic<AndroidJavaObject>("parse", imagePath);
+        AndroidJavaObject uri = uriClass.CallStatic<AndroidJavaObject>("parse", "file://" + imagePath);
         sendIntent.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uri);
         sendIntent.Call<AndroidJavaObject>("setType", "image/jpeg");
         AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");

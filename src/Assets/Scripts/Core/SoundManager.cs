@@ -46,7 +46,7 @@ public class SoundManager : MonoBehaviour {
 
 	public void PlayTruckMove(bool isPlay)
 	{
-		if(PlayerData.isSound)
+		if(PlayerData.isSound || !isPlay)
 		{
 			if(isPlay)
 			{
