@@ -70,7 +70,7 @@ public class LinesContainer {
         string tag = path + helpPath + "help" + level.ToString();
 
 		TextAsset txt = Resources.Load (tag) as TextAsset;
-        Encoding enc = Encoding.GetEncoding(65001); // UTF8
+        Encoding enc = Encoding.UTF8;
         byte[] data = enc.GetBytes(txt.text);
 		
 		XmlSerializer serializer = new XmlSerializer( typeof( LinesContainer ) );

@@ -30,7 +30,6 @@ public class SaveGameManager {
 
 	public SaveGameManager() {
 		savedData = new SavedLevelData ();
-		var backets = GameObject.FindGameObjectsWithTag ("LevelShape");
 	}
 
 	List<SaveGameObject> ClearPlayObjects(List<SaveGameObject> po) {

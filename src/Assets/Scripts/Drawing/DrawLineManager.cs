@@ -223,7 +223,6 @@ public class DrawLineManager : Singleton<DrawLineManager>
 	}
 	bool CanAddColliderPoint(List<Vector2> cpoints, Vector2 point)
 	{//проверка новой точки коллайдера на попадание в существующие точки 
-		var count = cpoints.Count;
 		foreach (var p in cpoints)
 		{
 			if (Vector2.Distance(p, point) <= colliderAccuracy)
@@ -528,7 +527,7 @@ public class DrawLineManager : Singleton<DrawLineManager>
 		mapLine.SetColors(color, color);
 		mapLine.SetWidth(width, width);
 
-		var mapPointsLine = (SpriteRenderer[])map_line.GetComponentsInChildren<SpriteRenderer>();
+		var mapPointsLine = map_line.GetComponentsInChildren<SpriteRenderer>();
 
 		mapPointsLine[0].transform.position = new Vector3(sgo.points[0].x, sgo.points[0].y, 0);
 		mapPointsLine[0].transform.localScale = new Vector3(width, width, 1);
@@ -733,13 +732,10 @@ public class DrawLineManager : Singleton<DrawLineManager>
 		pointsLine[1].transform.position = pController.linePoints[0];
 		pointsLine[1].transform.localScale = new Vector3(width, width, 1);
 
-		var lp = pController.linePoints.Last();
-
 	}
 
 	void cbOnDraw()
 	{
-		var lp = pController.linePoints.Last();
 		pointsLine[1].transform.position = pController.linePoints.Last();
 		SetLinePoints(SmoothingLine.Smothing(pController.linePoints));
 

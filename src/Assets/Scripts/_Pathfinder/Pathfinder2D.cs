@@ -212,7 +212,7 @@ public static class Pathfinder2D {
         int insertP = sortedOpenList.Count - 1;
         openList[ns.ID].sortedIndex = insertP;
         while (flag) {
-            int parentP = (int)Mathf.FloorToInt((insertP - 1) / 2);
+            int parentP = Mathf.FloorToInt((insertP - 1) / 2);
             if (insertP == 0) {
                 flag = false;
                 openList[sortedOpenList[insertP].ID].sortedIndex = 0;
@@ -236,7 +236,7 @@ public static class Pathfinder2D {
         int parentP = openList[id].sortedIndex;
         sortedOpenList[parentP].F = F;
         while (flag) {
-            int ownp = (int)Mathf.FloorToInt((parentP - 1) / 2);
+            int ownp = Mathf.FloorToInt((parentP - 1) / 2);
             if (parentP == 0) {
                 flag = false;
                 openList[sortedOpenList[parentP].ID].sortedIndex = 0;
