@@ -32,7 +32,7 @@ public class LevelsUI : MonoBehaviour {
 	}
 
 	void UpdateView(){
-		Selectable umgr = GetComponent<Selectable>();
+		Selectable selectable = GetComponent<Selectable>();
 		GetComponentInChildren<Text>().text = levelNumber.ToString();
 		LevelAccessType tempAccess = LevelAccessType.close;
 		if(world == LevelsWorlds.normal){
@@ -55,18 +55,18 @@ public class LevelsUI : MonoBehaviour {
 		case LevelAccessType.open:
 			lockIco.SetActive(false);
 			doneIco.SetActive(false);
-			umgr.interactable = true;
+			selectable.interactable = true;
 			break;
 		case LevelAccessType.close:
 			lockIco.SetActive(true);
 			doneIco.SetActive(false);
-			umgr.interactable = false;
+			selectable.interactable = false;
 			break;
 		case LevelAccessType.done:
 			lockIco.SetActive(false);
 			doneIco.SetActive(true);
 			ShowStars();
-			umgr.interactable = true;
+			selectable.interactable = true;
 			break;
 		}
 	}

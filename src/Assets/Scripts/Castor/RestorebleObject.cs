@@ -41,10 +41,10 @@ public class SaveGameManager {
 	}
 
 	public void UpdateShapesData() {
-		var backets = GameObject.FindGameObjectsWithTag ("LevelShape");
-		Debug.Log ("Save count = " + backets.Length);
+		var shapes = GameObject.FindGameObjectsWithTag ("LevelShape");
+		Debug.Log ("Save count = " + shapes.Length);
 		savedData.playObjects = ClearPlayObjects (savedData.playObjects);
-		foreach (var obj in backets) {
+		foreach (var obj in shapes) {
 			RestorebleObject ro = obj.GetComponent<RestorebleObject>();
 			if	(ro != null) {
 				SaveGameObject sgo = new SaveGameObject ();
@@ -82,8 +82,8 @@ public class SaveGameManager {
 	}
 
 	void DestroyStarObjects() {
-		var backets = GameObject.FindGameObjectsWithTag ("LevelShape");
-		foreach (var obj in backets) {
+		var shapes = GameObject.FindGameObjectsWithTag ("LevelShape");
+		foreach (var obj in shapes) {
 			RestorebleObject ro = obj.GetComponent<RestorebleObject>();
 			if (ro != null && ro.type == GOType.star) {
 				GameObject.Destroy(obj);
@@ -150,8 +150,8 @@ public class SaveGameManager {
 	}
 
 	GameObject FindObjectByType(GOType type) {
-		var backets = GameObject.FindGameObjectsWithTag ("LevelShape");
-		foreach (var obj in backets) {
+		var shapes = GameObject.FindGameObjectsWithTag ("LevelShape");
+		foreach (var obj in shapes) {
 			RestorebleObject ro = obj.GetComponent<RestorebleObject>();
 			if	((ro != null) && (ro.type == type)) {
 				return obj;

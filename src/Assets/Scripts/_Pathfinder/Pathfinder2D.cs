@@ -233,22 +233,22 @@ public static class Pathfinder2D {
 
     static void BHSortNode(int id, int F) {
         bool flag = true;
-        int parentP = openList[id].sortedIndex;
-        sortedOpenList[parentP].F = F;
+        int ownP = openList[id].sortedIndex;
+        sortedOpenList[ownP].F = F;
         while (flag) {
-            int ownp = Mathf.FloorToInt((parentP - 1) / 2);
-            if (parentP == 0) {
+            int parentP = Mathf.FloorToInt((ownP - 1) / 2);
+            if (ownP == 0) {
                 flag = false;
-                openList[sortedOpenList[parentP].ID].sortedIndex = 0;
+                openList[sortedOpenList[ownP].ID].sortedIndex = 0;
                 continue;
             }
-            if (sortedOpenList[parentP].F < sortedOpenList[ownp].F) {
-                NodeSearch temp = sortedOpenList[ownp];
-                sortedOpenList[ownp] = sortedOpenList[parentP];
-                sortedOpenList[parentP] = temp;
+            if (sortedOpenList[ownP].F < sortedOpenList[parentP].F) {
+                NodeSearch temp = sortedOpenList[parentP];
+                sortedOpenList[parentP] = sortedOpenList[ownP];
+                sortedOpenList[ownP] = temp;
+                openList[sortedOpenList[ownP].ID].sortedIndex = ownP;
                 openList[sortedOpenList[parentP].ID].sortedIndex = parentP;
-                openList[sortedOpenList[ownp].ID].sortedIndex = ownp;
-                parentP = ownp;
+                ownP = parentP;
             } else {
                 flag = false;
             }
